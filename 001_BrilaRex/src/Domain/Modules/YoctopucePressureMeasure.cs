@@ -1,0 +1,42 @@
+using NLog;
+using Optional;
+
+namespace BrilaRex.Domain.Modules
+{
+    /// <summary>
+    /// Physical pressure meter integration.
+    /// </summary>
+    public sealed class YoctopucePressureMeasure : IPressureMeasure
+    {
+        private static Logger logger = LogManager.GetCurrentClassLogger();
+
+        private readonly YSensor sensor;
+
+        public YoctopucePressureMeasure(string DeviceName)
+        {
+            logger.Info("Starting Yoctopuce pressure measure with device name {0}", DeviceName);
+            // Must succeed before FindSensor, since the hub is registered only on the first
+            // acquire.
+            YoctupuceCapability.Acquire();
+            sensor = YSensor.FindSensor(DeviceName);
+
+            // The capability acquired above is not released on this path.
+            if (sensor == null)
+                throw new HardwareException("Did not find sensor: " + DeviceName);
+        }
+
+        public void Dispose()
+        {
+            logger.Info("Stopping Yoctopuce pressure measure.");
+            // Dispose must be called exactly once per instance to keep the shared reference count
+            // balanced.
+            YoctupuceCapability.Release();
+        }
+
+        public Option<Pressure> ReadValue()
+        {
+            // Read errors from the sensor are not caught here and reach the caller.
+            return Option.Some(new Pressure(sensor.get_currentValue()));
+        }
+    }
+}

@@ -1,0 +1,38 @@
+using NLog;
+using Optional;
+
+namespace BrilaRex.Domain.Modules
+{
+    /// <summary>
+    /// Shares the Yoctopuce hub with the pressure measure through the capability reference count.
+    /// </summary>
+    public sealed class YoctupuceExtraMeasure : IExtraMeasure
+    {
+        private static Logger logger = LogManager.GetCurrentClassLogger();
+
+        private readonly YSensor sensor;
+
+        public YoctupuceExtraMeasure(string DeviceName)
+        {
+            logger.Info("Starting Yoctopuce pressure measure with device name {0}", DeviceName);
+            YoctupuceCapability.Acquire();
+            sensor = YSensor.FindSensor(DeviceName);
+
+            // The capability acquired above is not released on this path.
+            if (sensor == null)
+                throw new HardwareException("Did not find sensor: " + DeviceName);
+        }
+
+        public void Dispose()
+        {
+            logger.Info("Stopping Yoctopuce pressure measure.");
+            YoctupuceCapability.Release();
+        }
+
+        public Option<ExtraValue> ReadValue()
+        {
+            // Read errors from the sensor are not caught here and reach the caller.
+            return Option.Some(new ExtraValue(sensor.get_currentValue()));
+        }
+    }
+}

@@ -1,0 +1,14 @@
+namespace filtratest.Domain.Modules
+{
+	class NoBalance : IBalance
+	{
+		public void Cleanup()
+		{
+		}
+
+		public Optional.Option<Gram> ReadValue()
+		{
+			return Optional.Option.None<Gram>();
+		}
+	}
+}

@@ -1,0 +1,17 @@
+namespace filtratest.Domain
+{
+	/// <summary>
+	/// Kinds of step that TestStepList places into a test plan.
+	/// </summary>
+	public enum StepType
+	{
+		CakeFormation,
+		Pause,
+		GasBreakthrough,
+		IntermediateDemoisturizing,
+		Demoisturizing,
+		Pressing,
+		Vaporization,
+		Washing
+	}
+}
