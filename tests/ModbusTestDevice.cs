@@ -22,6 +22,7 @@ namespace Tests
 
         public ModbusTestDevice()
         {
+            listener.Server.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, true);
             listener.Start();
             thread = new Thread(Serve) { IsBackground = true };
             thread.Start();
