@@ -1,7 +1,6 @@
 using BrilaRex.Domain.Modules;
 using NLog;
 using Optional.Unsafe;
-using static BrilaRex.Utils.Constants;
 
 namespace BrilaRex.Domain
 {

@@ -6,7 +6,7 @@ using NPOI.SS.UserModel;
 using BrilaRex.Utils;
 using BrilaRex.Domain;
 using Optional.Unsafe;
-using BrilaRex.Domain.CakeProperties;
+using static BrilaRex.Domain.CakeProperties;
 
 namespace BrilaRex.Export
 {
