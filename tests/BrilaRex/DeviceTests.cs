@@ -2,6 +2,7 @@ extern alias brilarex;
 using System;
 using System.Net.Sockets;
 using System.Threading;
+using System.Threading.Tasks;
 using BrilaRex.Domain;
 using BrilaRex.Domain.Modules;
 using BrilaRex.Domain.Modules.Balance;
@@ -72,7 +73,7 @@ namespace Tests.BrilaRex
         }
 
         [Fact]
-        public void TheMksMeasureIsDisabledWhenItFailsAndEnsureConnectionsConnectsAgain()
+        public async Task TheMksMeasureIsDisabledWhenItFailsAndEnsureConnectionsConnectsAgain()
         {
             using (var device = new ModbusTestDevice())
             {
@@ -80,15 +81,15 @@ namespace Tests.BrilaRex
                 device.Registers[0x4000] = 0x43FA;
                 var config = Config("none", "legacy", "none", "none");
                 var hardware = new HardwareControlWithFailSafe(StartTests.Container(config), config);
-                Assert.Equal(30.0, hardware.ReadAll(CancellationToken.None).Result.Flow.ValueOrFailure().Value, 6);
+                Assert.Equal(30.0, (await hardware.ReadAll(CancellationToken.None)).Flow.ValueOrFailure().Value, 6);
 
                 device.FailingAddresses.Add(0x4000);
-                Assert.False(hardware.ReadAll(CancellationToken.None).Result.Flow.HasValue);
+                Assert.False((await hardware.ReadAll(CancellationToken.None)).Flow.HasValue);
                 Assert.Null(hardware.GasFlowMeasure);
 
                 device.FailingAddresses.Clear();
                 hardware.EnsureConnections();
-                Assert.Equal(30.0, hardware.ReadAll(CancellationToken.None).Result.Flow.ValueOrFailure().Value, 6);
+                Assert.Equal(30.0, (await hardware.ReadAll(CancellationToken.None)).Flow.ValueOrFailure().Value, 6);
                 hardware.Dispose();
             }
         }

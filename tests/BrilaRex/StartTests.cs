@@ -1,5 +1,6 @@
 using System.IO;
 using System.Threading;
+using System.Threading.Tasks;
 using BrilaRex.Domain;
 using BrilaRex.Domain.Modules;
 using BrilaRex.Utils;
@@ -24,14 +25,14 @@ namespace Tests.BrilaRex
         }
 
         [Fact]
-        public void TheShippedDefaultsStartTheDataModelAndEveryEmulatedDevice()
+        public async Task TheShippedDefaultsStartTheDataModelAndEveryEmulatedDevice()
         {
             Copy("BrilaRex.defaults.ini");
 
             var config = Configuration.PrepareAndLoad();
             var dataModel = new DataModel(new EventBus(), config, "1.0.0");
             var hardware = new HardwareControlWithFailSafe(Container(config), config);
-            var values = hardware.ReadAll(CancellationToken.None).Result;
+            var values = (await hardware.ReadAll(CancellationToken.None));
 
             Assert.True(File.Exists("BrilaRex.ini"));
             Assert.Equal(20.0, dataModel.Form.FilterArea);

@@ -83,11 +83,10 @@ namespace filtratest.UI
         public string DemoisturizingTime => WithTimings(timings => timings.Demoisturizing);
 
         /// <summary>
-        /// The gas integral has its own fallback key, separate from NOT_MEASURED_MARKER used for
-        /// the timings.
+        /// Without a gas integral, the same NOT_MEASURED_MARKER text is shown as for the timings.
         /// </summary>
         public string GasIntegralForArea =>
-            dataModel.GasIntegralForArea.Map(x => Format.GasIntegralForArea(x)).ValueOr(FromKey("NOT_MEASURED"));
+            dataModel.GasIntegralForArea.Map(x => Format.GasIntegralForArea(x)).ValueOr(FromKey(NOT_MEASURED_MARKER));
 
         private AfterTestForm AfterTestForm => dataModel.AfterTestForm;
 
