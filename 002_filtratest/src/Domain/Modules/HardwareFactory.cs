@@ -19,69 +19,119 @@ namespace filtratest.Domain.Modules
             this.config = config;
         }
 
-        /// <summary>
-        /// Mode matching is case-insensitive; only the message of a failure is logged.
-        /// </summary>
-        private static T Create<T>(string device, string mode, Func<string, T> createFor, T fallback)
+        public IBalance CreateBalance()
         {
             try
             {
-                return createFor(mode.ToLower());
+                // Mode matching is case-insensitive because the value is lowered before the
+                // switch.
+                return CreateBalanceFor(config.Balance().Mode().ToLower());
             }
             catch (Exception e)
             {
-                logger.Error(Translated.NotYet("Unable to create {0}: {1}", device, e.Message));
-                return fallback;
+                // Only the message is logged, not the stack trace.
+                logger.Error(Translated.NotYet("Unable to create balance: {0}", e.Message));
+                return new NoBalance();
             }
         }
 
-        private static HardwareException InvalidMode(string mode, string device) =>
-            new HardwareException($"{mode} is not a valid mode for the {device}. Check the configuration file.");
-
-        public IBalance CreateBalance() =>
-            Create("balance", config.Balance().Mode(), mode =>
+        public IGasFlowMeasure CreateGasFlowMeasure()
+        {
+            try
             {
-                switch (mode)
-                {
-                    case ModuleMode.EMULATED: return new EmulatedBalance();
-                    case ModuleMode.REAL: return new SerialMettlerToledoBalance(config.Balance());
-                    case ModuleMode.NONE: return (IBalance)new NoBalance();
-                    default: throw InvalidMode(mode, "balance");
-                }
-            }, new NoBalance());
-
-        public IGasFlowMeasure CreateGasFlowMeasure() =>
-            Create("gas flow measure", config.GasFlowMeasure().Mode(), mode =>
+                return CreateGasFlowMeasureFor(config.GasFlowMeasure().Mode().ToLower());
+            }
+            catch (Exception e)
             {
-                switch (mode)
-                {
-                    case ModuleMode.EMULATED: return new EmulatedGasFlowMeasure();
-                    case ModuleMode.REAL: return new MKSOverModbusGasFlowMeasure(config.GasFlowMeasure().ModbusHost());
-                    case ModuleMode.NONE: return (IGasFlowMeasure)new NoGasFlowMeasure();
-                    default: throw InvalidMode(mode, "gas flow measure");
-                }
-            }, new NoGasFlowMeasure());
+                logger.Error(Translated.NotYet("Unable to create gas flow measure: {0}", e.Message));
+                return new NoGasFlowMeasure();
+            }
+        }
 
-        public IPressureMeasure CreatePressureMeasure() =>
-            Create("pressure measure", config.PressureMeasure().Mode(), mode =>
+        public IPressureMeasure CreatePressureMeasure()
+        {
+            try
             {
-                switch (mode)
-                {
-                    case ModuleMode.EMULATED: return new EmulatedPressureMeasure();
-                    case ModuleMode.NONE: return (IPressureMeasure)new NoPressureMeasure();
-                    default: throw InvalidMode(mode, "pressure measure");
-                }
-            }, new NoPressureMeasure());
+                return CreatePressureMeasureFor(config.PressureMeasure().Mode().ToLower());
+            }
+            catch (Exception e)
+            {
+                logger.Error(Translated.NotYet("Unable to create pressure measure: {0}", e.Message));
+                return new NoPressureMeasure();
+            }
+        }
 
-        public IExtraMeasure CreateExtraMeasure() =>
-            Create("extra measure", config.ExtraMeasure().Mode(), mode =>
+        public IExtraMeasure CreateExtraMeasure()
+        {
+            try
             {
-                switch (mode)
-                {
-                    case ModuleMode.EMULATED: return new EmulatedExtraMeasure();
-                    case ModuleMode.NONE: return (IExtraMeasure)new NoExtraMeasure();
-                    default: throw InvalidMode(mode, "extra measure");
-                }
-            }, new NoExtraMeasure());
+                return CreateExtraMeasureFor(config.ExtraMeasure().Mode().ToLower());
+            }
+            catch (Exception e)
+            {
+                logger.Error(Translated.NotYet("Unable to create extra measure: {0}", e.Message));
+                return new NoExtraMeasure();
+            }
+        }
+
+        private IBalance CreateBalanceFor(string mode)
+        {
+            switch (mode)
+            {
+                case ModuleMode.EMULATED:
+                    return new EmulatedBalance();
+                case ModuleMode.REAL:
+                    return new SerialMettlerToledoBalance(config.Balance());
+                case ModuleMode.NONE:
+                    return new NoBalance();
+                default:
+                    throw new HardwareException(
+                        $"{mode} is not a valid mode for the balance. Check the configuration file.");
+            }
+        }
+
+        private IGasFlowMeasure CreateGasFlowMeasureFor(string mode)
+        {
+            switch (mode)
+            {
+                case ModuleMode.EMULATED:
+                    return new EmulatedGasFlowMeasure();
+                case ModuleMode.REAL:
+                    return new MKSOverModbusGasFlowMeasure(config.GasFlowMeasure().ModbusHost());
+                case ModuleMode.NONE:
+                    return new NoGasFlowMeasure();
+                default:
+                    throw new HardwareException(
+                        $"{mode} is not a valid mode for the gas flow measure. Check the configuration file.");
+            }
+        }
+
+        private IPressureMeasure CreatePressureMeasureFor(string mode)
+        {
+            switch (mode)
+            {
+                case ModuleMode.EMULATED:
+                    return new EmulatedPressureMeasure();
+                case ModuleMode.NONE:
+                    return new NoPressureMeasure();
+                default:
+                    throw new HardwareException(
+                        $"{mode} is not a valid mode for the pressure measure. Check the configuration file.");
+            }
+        }
+
+        private IExtraMeasure CreateExtraMeasureFor(string mode)
+        {
+            switch (mode)
+            {
+                case ModuleMode.EMULATED:
+                    return new EmulatedExtraMeasure();
+                case ModuleMode.NONE:
+                    return new NoExtraMeasure();
+                default:
+                    throw new HardwareException(
+                        $"{mode} is not a valid mode for the extra measure. Check the configuration file.");
+            }
+        }
     }
 }
