@@ -60,12 +60,14 @@ namespace BrilaRex.Domain
         }
 
         /// <summary>
-        /// Publishes a TestFinished with no flow integral and the aborted flag set. From here on
-        /// IsFinished is true, so Poll returns false.
+        /// Releases the pressure as the end of a test does, then publishes a TestFinished with no
+        /// flow integral and the aborted flag set. From here on IsFinished is true, so Poll returns
+        /// false.
         /// </summary>
         public void Abort()
         {
             aborted = true;
+            supervisor.NominalPressure = Option.None<PressureSetup>();
             eventBus.Publish(new TestFinished(timings, steps, null, true));
         }
 
