@@ -18,13 +18,15 @@ namespace Tests.BrilaRex
 {
     public class DeviceTests
     {
-        private static Configuration Config(string balance, string gasFlow, string pressure, string extra, string maxRetries = "infinite") =>
+        private static Configuration Config(string balance, string gasFlow, string pressure, string extra, string maxRetries = "infinite",
+            string gasControlPort = "emulated") =>
             new Configuration(new IniDataParser().Parse(
                 $"[Balance]\nmode = {balance}\nserial.port = /dev/no-such-port\nserial.baud.rate = 9600\nserial.parity = none\n" +
                 $"serial.data.bits = 8\nserial.stop.bits = 1\nread.timeout.ms = 100\nmax.retries = {maxRetries}\nstandby = no\nwakeup = no\n" +
                 $"[Gas.Flow.Measure]\nmode = {gasFlow}\nmodbus.host = 127.0.0.1\n" +
                 $"[Pressure.Measure]\nmode = {pressure}\ndevice.name = pressure\n[Extra.Measure]\nmode = {extra}\ndevice.name = extra\n" +
-                "[Voegtlin]\nmodbus.serial.port = emulated\n[Logo]\nmodbus.host = emulated\n"));
+                $"[Voegtlin]\nmodbus.serial.port = {gasControlPort}\nmodbus.serial.baud.rate = 9600\nmodbus.slave.address = 247\n" +
+                "[Logo]\nmodbus.host = emulated\n"));
 
         private static HardwareFactory Factory(Configuration config) =>
             new HardwareFactory(StartTests.Container(config).CreateScope().ServiceProvider, config);
@@ -36,8 +38,6 @@ namespace Tests.BrilaRex
             Assert.IsType<ReconnectingBalance>(real.CreateBalance());
             Assert.IsType<VoegtlinGasFlowMeasure>(real.CreateGasFlowMeasure());
             Assert.IsType<VoegtlinPressureMeasure>(real.CreatePressureMeasure());
-            // No Yoctopuce sensor is attached.
-            Assert.IsType<NoExtraMeasure>(real.CreateExtraMeasure());
 
             // No Modbus device listens, no Yoctopuce sensor, an unknown mode.
             var failing = Factory(Config("scale", "legacy", "legacy", "other"));
@@ -45,6 +45,44 @@ namespace Tests.BrilaRex
             Assert.IsType<NoGasFlowMeasure>(failing.CreateGasFlowMeasure());
             Assert.IsType<NoPressureMeasure>(failing.CreatePressureMeasure());
             Assert.IsType<NoExtraMeasure>(failing.CreateExtraMeasure());
+        }
+
+        [Fact]
+        public async Task AGasControllerThatCannotBeOpenedBecomesTheNoOpDevice()
+        {
+            var config = Config("emulated", "emulated", "emulated", "emulated", gasControlPort: "/dev/no-such-port");
+            var hardware = new HardwareControlWithFailSafe(StartTests.Container(config), config);
+            var values = await hardware.ReadAll(CancellationToken.None);
+            hardware.Dispose();
+
+            Assert.IsType<NoGasControlDevice>(hardware.GasControl);
+            Assert.IsType<EmulatedAuxControl>(hardware.AuxControl);
+            Assert.True(values.Weight.HasValue && values.Flow.HasValue && values.Pressure.HasValue && values.ExtraValue.HasValue);
+        }
+
+        [Fact]
+        public async Task TheYoctopuceMeasuresReadTheirAttachedSensorsAndFallBackToNoneWithout()
+        {
+            var config = Config("none", "none", "legacy", "real");
+            MeasuredValues attached;
+            YSensor.Attach("pressure", 1.5);
+            YSensor.Attach("extra", 42);
+            try
+            {
+                var hardware = new HardwareControlWithFailSafe(StartTests.Container(config), config);
+                attached = await hardware.ReadAll(CancellationToken.None);
+                hardware.Dispose();
+            }
+            finally
+            {
+                YSensor.Attach("pressure", null);
+                YSensor.Attach("extra", null);
+            }
+            var without = await new HardwareControlWithFailSafe(StartTests.Container(config), config).ReadAll(CancellationToken.None);
+
+            Assert.Equal(1.5, attached.Pressure.ValueOrFailure().Value);
+            Assert.Equal(42, attached.ExtraValue.ValueOrFailure().Value);
+            Assert.False(without.Pressure.HasValue || without.ExtraValue.HasValue);
         }
 
         private class FailingBalance : IBalance

@@ -12,13 +12,14 @@ namespace Tests.BrilaRex
     public class StartTests : WorkingFolder
     {
         /// <summary>
-        /// The devices' part of the program's container: the configuration and the scoped gas and
-        /// aux control factories.
+        /// The devices' part of the program's container: the configuration, the gas controller's
+        /// connection and the scoped gas and aux control factories.
         /// </summary>
         internal static ServiceProvider Container(Configuration config)
         {
             var services = new ServiceCollection();
             services.AddSingleton(config);
+            services.AddScoped(c => new VoegtlinDeviceModbusRtuConnection(c.GetRequiredService<Configuration>().Voegtlin()));
             services.AddScoped<IGasControlDevice>(HardwareFactory.GasControlDeviceFactory);
             services.AddScoped<IAuxControl>(HardwareFactory.AuxControlFactory);
             return services.BuildServiceProvider();

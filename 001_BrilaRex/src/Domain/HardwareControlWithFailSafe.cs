@@ -51,7 +51,15 @@ namespace BrilaRex.Domain {
             scope = provider.CreateScope();
             HardwareFactory factory = new HardwareFactory(scope.ServiceProvider, config);
 
-            gasControl = factory.GetOrCreateGasControlDevice();
+            try
+            {
+                gasControl = factory.GetOrCreateGasControlDevice();
+            }
+            catch (Exception e)
+            {
+                logger.Error(Translated.NotYet("Unable to create gas control device: {0}", e.Message));
+                gasControl = new NoGasControlDevice();
+            }
             balance = factory.CreateBalance();
             gasFlowMeasure = factory.CreateGasFlowMeasure();
             pressureMeasure = factory.CreatePressureMeasure();

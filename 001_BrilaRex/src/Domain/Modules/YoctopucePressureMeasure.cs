@@ -20,9 +20,13 @@ namespace BrilaRex.Domain.Modules
             YoctupuceCapability.Acquire();
             sensor = YSensor.FindSensor(DeviceName);
 
-            // The capability acquired above is not released on this path.
+            // The capability acquired above is released again, so a failed start leaves the count
+            // as it was.
             if (sensor == null)
+            {
+                YoctupuceCapability.Release();
                 throw new HardwareException("Did not find sensor: " + DeviceName);
+            }
         }
 
         public void Dispose()
