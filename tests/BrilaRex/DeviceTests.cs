@@ -88,7 +88,8 @@ namespace Tests.BrilaRex
         private class FailingBalance : IBalance
         {
             public int Created;
-            public Option<Gram> ReadValue() => throw new System.IO.IOException("no answer");
+            public bool Fails = true;
+            public Option<Gram> ReadValue() => Fails ? throw new System.IO.IOException("no answer") : Option.Some(Gram.From(1));
             public void Dispose() { }
         }
 
@@ -101,8 +102,14 @@ namespace Tests.BrilaRex
 
             Assert.False(balance.ReadValue().HasValue);
             Assert.False(balance.ReadValue().HasValue);
+            // A read that succeeds starts the count of failures again.
+            failing.Fails = false;
+            Assert.True(balance.ReadValue().HasValue);
+            failing.Fails = true;
+            Assert.False(balance.ReadValue().HasValue);
+            Assert.False(balance.ReadValue().HasValue);
             Assert.Throws<System.IO.IOException>(() => balance.ReadValue());
-            Assert.Equal(3, failing.Created);
+            Assert.Equal(5, failing.Created);
 
             var unlimited = new ReconnectingBalance(Config("real", "none", "none", "none").Balance(),
                 config => throw new System.IO.IOException("no port"));

@@ -1,7 +1,10 @@
+using System;
+using System.IO;
 using BrilaRex.Domain;
 using BrilaRex.Domain.Modules;
 using BrilaRex.UI;
 using BrilaRex.Utils;
+using IniParser.Parser;
 using Xunit;
 
 namespace Tests.BrilaRex
@@ -40,6 +43,12 @@ namespace Tests.BrilaRex
             Assert.Equal(40.0, supervisorConfig.BypassValveOpening);
             Assert.Equal(3.0, supervisorConfig.BypassActivationPressure.Value);
             Assert.Equal(90.0, supervisorConfig.BypassValveThreshold);
+
+            // A decimal comma, in the store or in the defaults, is refused, not read as a thousands separator.
+            File.WriteAllText("store.ini", "[Configuration]\nbypass.opening = 40,5\n");
+            Assert.Throws<InvalidOperationException>(() => new Store(config).BypassValveOpening);
+            var commaDefaults = new Configuration(new IniDataParser().Parse("[Defaults]\nbypass.threshold = 90,5\n"));
+            Assert.Throws<InvalidOperationException>(() => commaDefaults.Defaults().AsDouble("bypass.threshold"));
         }
     }
 }

@@ -40,6 +40,9 @@ namespace Tests.filtratest
             // A number that is not one.
             var badNumber = Assert.Throws<InvalidOperationException>(() => new Form().SetupNew(config.Defaults()));
             Assert.Contains("cannot be converted to a number", badNumber.Message);
+            // A decimal comma is refused, not read as a thousands separator.
+            var commaDefaults = new Configuration(new IniParser.Parser.IniDataParser().Parse("[Defaults]\nfilter.area = 20,5\n"));
+            Assert.Throws<InvalidOperationException>(() => commaDefaults.Defaults().AsDouble("filter.area"));
 
             // A cell the export section does not name.
             var noCell = Assert.Throws<InvalidOperationException>(() => config.Filter().CellFor("gas.integral"));

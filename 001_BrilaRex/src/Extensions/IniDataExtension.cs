@@ -22,8 +22,8 @@ namespace BrilaRex.Extensions
             }
 
             // Invariant culture means a dot is the decimal separator, so "1.5" reads as 1.5 on any
-            // machine locale.
-            if (!double.TryParse(value, NumberStyles.Any, CultureInfo.InvariantCulture, out var number))
+            // machine locale. No thousands separator is allowed, so a decimal comma is refused.
+            if (!double.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out var number))
             {
                 throw new System.InvalidOperationException(
                     $"{key} value \"{value}\" cannot be converted to a number");

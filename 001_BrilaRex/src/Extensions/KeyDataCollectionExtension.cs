@@ -31,8 +31,9 @@ namespace BrilaRex.Extensions
         public static double ReadDouble(this KeyDataCollection config, string key)
         {
             var value = config[key];
-            // A missing key gives null, which fails the parse and throws like a malformed value.
-            if (!double.TryParse(value, NumberStyles.Any, CultureInfo.InvariantCulture, out double result))
+            // A missing key gives null, which fails the parse and throws like a malformed value, and
+            // so does a decimal comma, as no thousands separator is allowed.
+            if (!double.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out double result))
             {
                 throw new System.InvalidOperationException(
                     $"{key} value \"{value}\" cannot be converted to a number");

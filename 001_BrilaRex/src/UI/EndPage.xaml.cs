@@ -5,6 +5,7 @@ using Microsoft.Extensions.DependencyInjection;
 using System;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Navigation;
 
 namespace BrilaRex.UI
 {
@@ -55,10 +56,18 @@ namespace BrilaRex.UI
 
         /// <summary>
         /// Empties the navigation journal so back navigation cannot return to the finished test.
+        /// Navigation completes later, and only then is this page in the journal, so the journal is
+        /// emptied once the page navigated to has loaded.
         /// </summary>
         private void ClearHistory()
         {
-            while (NavigationService.RemoveBackEntry() != null) ;
+            var navigation = NavigationService;
+            void Clear(object sender, NavigationEventArgs e)
+            {
+                navigation.LoadCompleted -= Clear;
+                while (navigation.RemoveBackEntry() != null) ;
+            }
+            navigation.LoadCompleted += Clear;
         }
 
         private void GoToStart()

@@ -307,21 +307,28 @@ namespace BrilaRex.UI
         }
 
         /// <summary>
-        /// Assumes testProcess was created; a halt arriving after a failed start would hit a null
-        /// reference.
+        /// A halt arriving after a failed start, while its error is shown, finds no test to abort.
         /// </summary>
         private void EmergencyHaltExecuted()
         {
+            if (testProcess == null)
+            {
+                return;
+            }
             testProcess.Abort();
             GoToEndPage();
         }
 
         /// <summary>
         /// The continue signal either leaves a finished run or lets the running process go past its
-        /// current wait.
+        /// current wait. After a failed start there is no process, and the signal is ignored.
         /// </summary>
         private void ContinueKeyPressed()
         {
+            if (testProcess == null)
+            {
+                return;
+            }
             if (testProcess.IsFinished())
             {
                 GoToEndPage();

@@ -39,9 +39,9 @@ namespace BrilaRex.Utils
             if (!this.lookup.TryGetValue(typeof(T), out var generalSet))
                 return;
 
-            // A handler that subscribes or unsubscribes for this same type during Publish changes
-            // the set while it is being iterated and makes the loop throw.
-            foreach (var handler in (HashSet<Action<T>>)generalSet)
+            // A copy is iterated, so a handler may subscribe or unsubscribe for this same type
+            // during Publish; the change takes effect from the next Publish.
+            foreach (var handler in new List<Action<T>>((HashSet<Action<T>>)generalSet))
             {
                 handler(news);
             }

@@ -86,7 +86,8 @@ namespace filtratest.Domain
             this.interval = interval;
             var now = DateTime.Now;
             lastTime = Optional.Option.Some(now);
-
+            // Zero makes the first tick after Start fire, whatever was left from an earlier run.
+            untilNext = TimeSpan.Zero;
         }
 
         public void Stop()

@@ -46,6 +46,7 @@ namespace filtratest.Domain
                 // The replacement is permanent for this instance; a device recovered later is not
                 // read again until a new instance is created.
                 logger.Error("While reading extra measure: {0}. Disabling!", e.Message);
+                CleanupFailed(extraMeasure.Cleanup);
                 extraMeasure = new NoExtraMeasure();
                 return Optional.Option.None<ExtraValue>();
             }
@@ -60,6 +61,7 @@ namespace filtratest.Domain
             catch (System.Exception e)
             {
                 logger.Error("While reading balance: {0}. Disabling!", e.Message);
+                CleanupFailed(balance.Cleanup);
                 balance = new NoBalance();
                 return Optional.Option.None<Gram>();
             }
@@ -74,6 +76,7 @@ namespace filtratest.Domain
             catch (System.Exception e)
             {
                 logger.Error("While reading pressure measure: {0}. Disabling!", e.Message);
+                CleanupFailed(pressureMeasure.Cleanup);
                 pressureMeasure = new NoPressureMeasure();
                 return Optional.Option.None<Pressure>();
             }
@@ -88,8 +91,25 @@ namespace filtratest.Domain
             catch (System.Exception e)
             {
                 logger.Error("While reading gas-flow measure: {0}. Disabling!", e.Message);
+                CleanupFailed(gasFlowMeasure.Cleanup);
                 gasFlowMeasure = new NoGasFlowMeasure();
                 return Optional.Option.None<LiterPerHour>();
+            }
+        }
+
+        /// <summary>
+        /// Releases a device that failed to read before it is replaced; a release that fails too is
+        /// only logged, so that reading never throws.
+        /// </summary>
+        private static void CleanupFailed(System.Action cleanup)
+        {
+            try
+            {
+                cleanup();
+            }
+            catch (System.Exception e)
+            {
+                logger.Error("While releasing a disabled device: {0}", e.Message);
             }
         }
 

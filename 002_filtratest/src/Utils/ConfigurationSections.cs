@@ -27,8 +27,9 @@ namespace filtratest.Utils
         {
             string value = config[key];
             double retval = 0;
-            // Invariant culture, so decimals need a dot whatever the Windows locale.
-            if (!double.TryParse(value, System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture, out retval))
+            // Invariant culture, so decimals need a dot whatever the Windows locale; with no
+            // thousands separator allowed, a decimal comma is refused.
+            if (!double.TryParse(value, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out retval))
             {
                 throw new InvalidOperationException(name
                     + " value cannot be converted to a number");
@@ -43,8 +44,8 @@ namespace filtratest.Utils
 
         public static bool ConvertToBool(KeyDataCollection config, string key)
         {
-            // Anything other than yes, true or 1 (in any case) reads as false.
-            string value = config[key].ToLower();
+            // Anything other than yes, true or 1 (in any case) reads as false, a missing key too.
+            string value = config[key]?.ToLower();
             return
                 value == "yes"
                 || value == "true"

@@ -39,9 +39,9 @@ namespace filtratest.Utils
                 return;
             }
             // Dispatch uses the static type T, so publishing through a base type does not reach
-            // subscribers of the derived type. Subscribing or unsubscribing during Publish changes
-            // the set while it is being iterated.
-            foreach (Action<T> action in (HashSet<Action<T>>)value)
+            // subscribers of the derived type. A copy is iterated, so subscribing or unsubscribing
+            // during Publish takes effect from the next Publish.
+            foreach (Action<T> action in new List<Action<T>>((HashSet<Action<T>>)value))
             {
                 action(news);
             }

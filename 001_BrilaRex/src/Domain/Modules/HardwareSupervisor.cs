@@ -129,14 +129,15 @@ namespace BrilaRex.Domain.Modules
         }
 
         /// <summary>
-        /// The fields are cleared only after the polling task has ended.
+        /// The fields are cleared only after the polling task has ended; one that failed has been
+        /// logged already.
         /// </summary>
         public async void Stop()
         {
             if (source != null)
             {
                 source.Cancel();
-                await backgroundTask;
+                await Task.WhenAny(await backgroundTask);
                 source = null;
                 backgroundTask = null;
             }

@@ -47,22 +47,36 @@ namespace filtratest.Domain.Modules
 			this.standByWhenDone = standByWhenDone;
 			this.port = new SerialPort(port, baudRate, parity, dataBits, stopBits);
 			// Opening and powering up happen in the constructor, so construction fails if the port
-			// or balance does not answer.
-			Start();
+			// or balance does not answer; the port is closed again then, as no Cleanup can follow.
+			try
+			{
+				Start();
+			}
+			catch
+			{
+				this.port.Close();
+				throw;
+			}
 		}
 
 		public void Cleanup()
 		{
 			logger.Info("Disconnecting balance");
 			// The reply to power down must be read before closing, and a missing reply throws on
-			// the one second timeout.
-			if (standByWhenDone)
+			// the one second timeout; the port is closed all the same.
+			try
 			{
-				port.WriteLine("PWR 0");
-				var line = port.ReadLine();
-				logger.Info("Balance power down: {0}", line);
+				if (standByWhenDone)
+				{
+					port.WriteLine("PWR 0");
+					var line = port.ReadLine();
+					logger.Info("Balance power down: {0}", line);
+				}
 			}
-			port.Close();
+			finally
+			{
+				port.Close();
+			}
 		}
 
 		public Optional.Option<Gram> ReadValue()

@@ -55,7 +55,9 @@ namespace BrilaRex.Domain.Modules.Balance
                     child = factory(config);
                 }
 
-                return child.ReadValue();
+                var value = child.ReadValue();
+                currentRetry = 0;
+                return value;
             }
             catch (System.Exception e)
             {
@@ -65,12 +67,11 @@ namespace BrilaRex.Domain.Modules.Balance
 
                 logger.Error("Unable to read from balance: {0}", e.Message);
 
-                // The counter is never reset, so failures accumulate over the whole lifetime, not
-                // only consecutive ones.
+                // A successful read resets the counter, so only consecutive failures count.
                 ++currentRetry;
 
-                // With MaxRetries 3, the fourth failure rethrows; earlier failures return no
-                // value.
+                // With MaxRetries 3, the fourth failure in a row rethrows; earlier failures return
+                // no value.
                 if (maxRetries != null && currentRetry > maxRetries)
                     throw e;
 

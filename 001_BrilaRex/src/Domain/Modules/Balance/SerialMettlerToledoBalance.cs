@@ -47,11 +47,19 @@ namespace BrilaRex.Domain.Modules.Balance
 				ReadTimeout = (int) config.ReadTimeout().TotalMilliseconds
 			};
 			// Opening and powering up happen in the constructor, so construction fails if the port
-			// or balance does not answer.
+			// or balance does not answer; the port is closed again then, as no Dispose can follow.
 			port.Open();
 			if (config.WakeUp())
 			{
-				WakeUp();
+				try
+				{
+					WakeUp();
+				}
+				catch
+				{
+					port.Close();
+					throw;
+				}
 			}
 		}
 
@@ -59,13 +67,19 @@ namespace BrilaRex.Domain.Modules.Balance
 		{
 			logger.Info("Disconnecting balance");
 			// The reply to power down must be read before closing, and a missing reply throws on
-			// the read timeout.
-			if (standByWhenDone)
+			// the read timeout; the port is closed all the same.
+			try
 			{
-				port.WriteLine("PWR 0");
-				logger.Info("Balance power down: {0}", port.ReadLine());
+				if (standByWhenDone)
+				{
+					port.WriteLine("PWR 0");
+					logger.Info("Balance power down: {0}", port.ReadLine());
+				}
 			}
-			port.Close();
+			finally
+			{
+				port.Close();
+			}
 		}
 
 		public Option<Gram> ReadValue()
