@@ -111,7 +111,9 @@ namespace BrilaRex.UI
                 UseVacuumValve = dataModel.Form.VacuumEnabled
             };
             // Any failure in resolving the supervisor, connecting hardware or building the process
-            // lands here and sends the operator back to the start page.
+            // lands here and sends the operator back to the start page. The page is reused, so the
+            // last run's process is dropped first.
+            testProcess = null;
             try
             {
                 var supervisor = provider.GetRequiredService<HardwareSupervisor>();
