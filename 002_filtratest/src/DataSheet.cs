@@ -1,11 +1,3 @@
-namespace filtratest
-{
-	/// <summary>
-	/// Takes no arguments and returns nothing.
-	/// </summary>
-	public delegate void Pulasable();
-}
-
 namespace filtratest.Domain
 {
 	public enum EdgeDissolution { NotSelected, Yes, No };

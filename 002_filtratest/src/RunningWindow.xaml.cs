@@ -148,7 +148,7 @@ namespace filtratest
 
             var grid = processStatus;
             grid.ColumnDefinitions.Clear();
-            foreach (var _1 in all)
+            foreach (var _ in all)
             {
                 grid.ColumnDefinitions.Add(new ColumnDefinition
                 {
@@ -218,7 +218,7 @@ namespace filtratest
         /// </summary>
         private void QueuePulse()
         {
-            Dispatcher.BeginInvoke(DispatcherPriority.SystemIdle, new Pulasable(() => Pulse()));
+            Dispatcher.BeginInvoke(DispatcherPriority.SystemIdle, new Action(() => Pulse()));
         }
 
         private void Pulse()

@@ -78,7 +78,7 @@ namespace filtratest.Domain
             // None.
             var starts = entries;
             var ends = entries.Skip(1);
-            var intervals = starts.Zip(ends, (left, right) => Tuple.Create<MeasurementEntry, MeasurementEntry>(left, right));
+            var intervals = starts.Zip(ends, (left, right) => Tuple.Create(left, right));
             GasIntegral = Option.Some(intervals.Sum(interval =>
             {
                 var start = interval.Item1;
@@ -99,11 +99,11 @@ namespace filtratest.Domain
                     (end.RelativeRunningTime.TotalHours - start.RelativeRunningTime.TotalHours);
                 // This is the sum of both flows; the halving happens in the return. Example: 60
                 // and 40 L/h over 0.1 h give 100 * 0.1 / 2 = 5 L.
-                var averageFlowInLpH =
+                var summedFlowInLpH =
                     (start.Values.Flow.ValueOrFailure().Value +
                      end.Values.Flow.ValueOrFailure().Value);
 
-                return averageFlowInLpH * durationInHours * (1 / 2.0);
+                return summedFlowInLpH * durationInHours * (1 / 2.0);
             }));
         }
 
@@ -175,7 +175,7 @@ namespace filtratest.Domain
                 recordingPaused = false;
             }
 
-            var turnOfTheTheValues = new MeasurementEntry()
+            var entry = new MeasurementEntry()
             {
                 Step = step,
                 Time = time,
@@ -183,8 +183,8 @@ namespace filtratest.Domain
                 Values = valuesWithTare
             };
 
-            entries.Add(turnOfTheTheValues);
-            eventBus.Publish(turnOfTheTheValues);
+            entries.Add(entry);
+            eventBus.Publish(entry);
         }
     }
 }

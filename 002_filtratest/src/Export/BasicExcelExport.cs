@@ -84,7 +84,7 @@ namespace filtratest.Export
                 }
             );
 
-            dataModel.GasIntegralForArea.MatchSome(gasIntergral => exporter.Set("gas.integral", gasIntergral));
+            dataModel.GasIntegralForArea.MatchSome(gasIntegral => exporter.Set("gas.integral", gasIntegral));
 
             // Each series is written as its own column below its marker cell, in protocol order,
             // so row n of every column belongs to the same entry.

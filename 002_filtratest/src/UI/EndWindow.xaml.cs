@@ -175,7 +175,7 @@ namespace filtratest.UI
 
             InitializeComponent();
 
-            // Now that it's usccessfully initialized we can translate the title.
+            // Now that it's successfully initialized we can translate the title.
 
             this.Title = FromKey(Title, dataModel.TestNumber);
             // Title is the translated form that includes the test number, so it is read only after

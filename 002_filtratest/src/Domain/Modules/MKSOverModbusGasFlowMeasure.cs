@@ -15,7 +15,7 @@ namespace filtratest.Domain.Modules
 		private static ushort flowRegisterLength = 2;
 		private static ushort flowRegisterAddress = 0x4000;
 
-		private static double squareCentimetersPerLiter = 1000.0;
+		private static double cubicCentimetersPerLiter = 1000.0;
 		private static double minutesPerHour = 60;
 		private readonly TcpClient client;
 		private readonly ModbusIpMaster master;
@@ -48,7 +48,7 @@ namespace filtratest.Domain.Modules
 		{
 			// The raw float is divided by 1000 then multiplied by 60, e.g. 500 becomes 30 liters
 			// per hour.
-			return Optional.Option.Some(new LiterPerHour(DecodeFloat(master.ReadInputRegisters(flowRegisterAddress, flowRegisterLength)) / squareCentimetersPerLiter * minutesPerHour));
+			return Optional.Option.Some(new LiterPerHour(DecodeFloat(master.ReadInputRegisters(flowRegisterAddress, flowRegisterLength)) / cubicCentimetersPerLiter * minutesPerHour));
 		}
 
 		public MKSOverModbusGasFlowMeasure(string host)
