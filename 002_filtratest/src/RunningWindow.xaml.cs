@@ -146,16 +146,15 @@ namespace filtratest
             if (all.Count == 0)
                 return;
 
-            var grid = processStatus;
-            grid.ColumnDefinitions.Clear();
+            processStatus.ColumnDefinitions.Clear();
             foreach (var _ in all)
             {
-                grid.ColumnDefinitions.Add(new ColumnDefinition
+                processStatus.ColumnDefinitions.Add(new ColumnDefinition
                 {
                     Width = new GridLength(1, GridUnitType.Auto),
                 });
             }
-            grid.Children.Clear();
+            processStatus.Children.Clear();
             var i = 0;
             foreach (var step in all)
             {
@@ -184,8 +183,8 @@ namespace filtratest
                 // The sign shares the rectangle's cell and is added after it, so it draws on top.
                 stepSign.SetValue(Grid.ColumnProperty, i);
 
-                grid.Children.Add(rectangle);
-                grid.Children.Add(stepSign);
+                processStatus.Children.Add(rectangle);
+                processStatus.Children.Add(stepSign);
                 i += 1;
             }
         }

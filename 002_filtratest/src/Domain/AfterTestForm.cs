@@ -19,10 +19,10 @@ namespace filtratest.Domain
             EdgeDissolution = Domain.EdgeDissolution.NotSelected;
             // Numeric fields stay null until the operator enters them, keeping unknown apart from
             // zero.
-            CakeHeight = default(Nullable<double>);
-            CakeWeight = default(Nullable<double>);
-            Tare = default(Nullable<double>);
-            InitialSuspensionWeight = default (Nullable<double>);
+            CakeHeight = null;
+            CakeWeight = null;
+            Tare = null;
+            InitialSuspensionWeight = null;
             Notes = "";
             ValidForAnalysis = false;
         }

@@ -144,7 +144,7 @@ namespace filtratest.Domain
             return string.Format("{0:#0.}:{1:00.}{3}{2:0.}",
             time.Minutes,
             time.Seconds,
-            Math.Floor((double)time.Milliseconds / 100.0),
+            Math.Floor(time.Milliseconds / 100.0),
             decimalSeparator
             );
         }

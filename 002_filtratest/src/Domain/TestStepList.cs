@@ -14,8 +14,7 @@ namespace filtratest.Domain
 
 		public static bool IsZero(TimeSpan time)
 		{
-			var zero = TimeSpan.Zero;
-			return zero.Equals(time);
+			return TimeSpan.Zero.Equals(time);
 		}
 
 		private static TestStep MakePause()

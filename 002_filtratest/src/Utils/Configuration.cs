@@ -32,11 +32,9 @@ namespace filtratest.Utils
         public static Configuration Load()
         {
             var parser = new IniDataParser();
-            // Must match FILENAME, which CreateFromDefault writes.
-            string filename = "filtratest.ini";
             try
             {
-                return new Configuration(parser.Parse(File.ReadAllText(filename)));
+                return new Configuration(parser.Parse(File.ReadAllText(FILENAME)));
             }
             catch (FileNotFoundException e)
             {
@@ -44,7 +42,7 @@ namespace filtratest.Utils
                 // Only a missing file is turned into a translated message. Parse errors pass
                 // through unchanged.
                 throw new Exception(
-                    Translated.FromKey("CONFIGURATION_NOT_FOUND", filename)
+                    Translated.FromKey("CONFIGURATION_NOT_FOUND", FILENAME)
                 );
             }
         }
