@@ -19,7 +19,7 @@ namespace filtratest
 	    /// or OxyPlot cannot match them. The PositionTier values 0 (the default for flow), 1, 2 and
 	    /// 3 put the axes side by side instead of on top of each other.
 	    /// </summary>
-	    public RunningModel (bool EnableExtra)
+	    public RunningModel (bool enableExtra)
 	    {
             plotModel = new PlotModel {
 			    LegendBorder = OxyColors.Black,
@@ -47,7 +47,7 @@ namespace filtratest
                 Color = flowColor,
             };
             // The extra series is always created, even when it is disabled, so Extra never returns
-            // null. Points are still collected into it, but they are only drawn when EnableExtra
+            // null. Points are still collected into it, but they are only drawn when enableExtra
             // added the series and its axis.
             extra= new LineSeries {
 			    Title = Utils.Translated.FromKey("EXTRA"),
@@ -74,9 +74,9 @@ namespace filtratest
             plotModel.Series.Add(weight);
             plotModel.Series.Add(pressure);
             plotModel.Series.Add(flow);
-            // When EnableExtra is false, the EXTRA axis and series are never added, so the plot
+            // When enableExtra is false, the EXTRA axis and series are never added, so the plot
             // shows only three quantities.
-            if (EnableExtra) {
+            if (enableExtra) {
                 var extraAxis = new LinearAxis {
                     Key = "EXTRA",
                     PositionTier = 3,
