@@ -1,11 +1,3 @@
-namespace BrilaRex
-{
-	/// <summary>
-	/// Takes no arguments and returns nothing.
-	/// </summary>
-	public delegate void Pulasable();
-}
-
 namespace BrilaRex.Domain
 {
 	public enum EdgeDissolution { NotSelected, Yes, No };

@@ -110,25 +110,25 @@ namespace BrilaRex.Domain {
                 SetTareFrom(values);
             }
 
-            TaredValues tRec = ApplyTare(values);
-            eventBus.Publish(new NewValuesWithTare(step, tRec));
+            TaredValues taredValues = ApplyTare(values);
+            eventBus.Publish(new NewValuesWithTare(step, taredValues));
             
             // The first entry starts at zero running time. Each later entry adds the wall-clock
             // time since the previous entry. Example: an entry at 10:00:00 with 30 s, then a
             // sample at 10:00:02, gives 32 s. The first sample after a pause repeats 30 s.
             if (step.IsRecording) {
-                TimeSpan time1 = TimeSpan.Zero;
+                TimeSpan relativeRunningTime = TimeSpan.Zero;
                 if (entries.Any())
                 {
                     MeasurementEntry lastEntry = entries.Last();
                     if (recordingPaused)
                     {
                         // if recording is paused: relative running time is the same as last time
-                        time1 = lastEntry.RelativeRunningTime;
+                        relativeRunningTime = lastEntry.RelativeRunningTime;
                     }
                     else
                     {
-                        time1 = lastEntry.RelativeRunningTime.Add(time.Subtract(lastEntry.Time));
+                        relativeRunningTime = lastEntry.RelativeRunningTime.Add(time.Subtract(lastEntry.Time));
                     }
                 }
                 // The flag is cleared only after the time is computed, so only one sample after a
@@ -144,8 +144,8 @@ namespace BrilaRex.Domain {
                 {
                     Step = step,
                     Time = time,
-                    RelativeRunningTime = time1,
-                    Values = tRec
+                    RelativeRunningTime = relativeRunningTime,
+                    Values = taredValues
                 };
                 entries.Add(entry);
 
@@ -286,12 +286,13 @@ namespace BrilaRex.Domain {
         /// </summary>
         public override string ToString()
         {
-            return "W " + ck(Weight) + ", F " + ck(Flow) + ", P " + ck(Pressure) + ", L " + ck(Signals)
-                   + ", M " + ck(Measurement)
-                   + ", C " + ck(Cycle);
+            return "W " + FormatMilliseconds(Weight) + ", F " + FormatMilliseconds(Flow)
+                   + ", P " + FormatMilliseconds(Pressure) + ", L " + FormatMilliseconds(Signals)
+                   + ", M " + FormatMilliseconds(Measurement)
+                   + ", C " + FormatMilliseconds(Cycle);
         }
 
-        internal static string ck(TimeSpan x)
+        internal static string FormatMilliseconds(TimeSpan x)
         {
             return $"{x.TotalMilliseconds:0.0}ms";
         }

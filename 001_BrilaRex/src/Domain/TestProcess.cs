@@ -156,9 +156,9 @@ namespace BrilaRex.Domain
             char sep = Convert.ToChar(thread.CurrentCulture.NumberFormat.NumberDecimalSeparator);
             // Tenths are floored, so 1 h 2 min 3.456 s shows as "01:02:03.4" with the culture's
             // separator.
-            var zehntel = Math.Floor(time.Milliseconds / 100d);
+            var tenths = Math.Floor(time.Milliseconds / 100d);
 
-            return $"{time.Hours:00.}:{time.Minutes:00.}:{time.Seconds:00.}{sep}{zehntel:0.}";
+            return $"{time.Hours:00.}:{time.Minutes:00.}:{time.Seconds:00.}{sep}{tenths:0.}";
         }
 
         

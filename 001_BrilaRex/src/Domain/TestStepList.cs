@@ -74,9 +74,9 @@ namespace BrilaRex.Domain
             // True when pressing or an extra step follows the washing. Only then does an interim
             // demoisturizing come after the last wash, or after cake formation when there are no
             // washing passes.
-            bool doCountdown = !IsZero(spec.Pressing) || !IsZero(spec.Extra);
+            bool hasAnyPostProcessing = !IsZero(spec.Pressing) || !IsZero(spec.Extra);
 
-            if (spec.WashingPassCount > 0 || doCountdown)
+            if (spec.WashingPassCount > 0 || hasAnyPostProcessing)
             {
                 // Counter 0 labels the interim step after cake formation. Those after washing pass
                 // i get i + 1.
@@ -94,7 +94,7 @@ namespace BrilaRex.Domain
                 var last = i + 1 == spec.WashingPassCount;
                 // The last washing pass gets no interim demoisturizing unless pressing or extra
                 // follows. Otherwise the final demoisturizing takes its place.
-                if (! last || doCountdown)
+                if (! last || hasAnyPostProcessing)
                 {
                     AddOptionalInterimDemoisturizing(spec, result, index+1, spec.WashingPressure);
                 }

@@ -146,7 +146,7 @@ namespace BrilaRex.Export
             });
 
             // The gas integral is written only when it has a value.
-            dataModel.GasIntegralForArea.MatchSome(gasIntergral => exporter.Set("gas.integral", gasIntergral));
+            dataModel.GasIntegralForArea.MatchSome(gasIntegral => exporter.Set("gas.integral", gasIntegral));
 
             // The measured series are written last, after all single-value cells.
             WriteSeriesPlotCells();

@@ -26,14 +26,14 @@ namespace BrilaRex.UI
         /// Copies the ARGB channels so that WPF brushes used outside the plot match the series
         /// colours.
         /// </summary>
-        private static Brush ToBrush(OxyColor Color) => new SolidColorBrush(new System.Windows.Media.Color { A = Color.A, R = Color.R, G = Color.G, B = Color.B });
+        private static Brush ToBrush(OxyColor color) => new SolidColorBrush(new Color { A = color.A, R = color.R, G = color.G, B = color.B });
 
-        public RunningModel(bool EnableExtra)
+        public RunningModel(bool enableExtra)
         {
             plotModel = new PlotModel() { IsLegendVisible = false };
             // Hidden rather than Collapsed, so the space for the extra value stays reserved in the
             // layout.
-            ExtraEnabled = EnableExtra ? Visibility.Visible : Visibility.Hidden;
+            ExtraEnabled = enableExtra ? Visibility.Visible : Visibility.Hidden;
 
             var weightColor = OxyColor.FromRgb(20, 120, 180);
             var pressureColor = OxyColor.FromRgb(200, 141, 0);
@@ -62,7 +62,7 @@ namespace BrilaRex.UI
 
             // When disabled, the extra series is never added to the plot. Its Points list still
             // exists, so Extra, UpdateMeasuredValues and Clear work either way.
-            if (EnableExtra)
+            if (enableExtra)
             {
                 plotModel.Axes.Add(new LinearAxis() { Key = "EXTRA", PositionTier = 3, TextColor = extraColor});
                 plotModel.Series.Add(extra);

@@ -49,7 +49,7 @@ namespace BrilaRex.UI
             InitializeComponent();
             AllTextBlocks.TranslateForRoot(grid);
             Loaded += RunningPage_Loaded;
-            Unloaded += RunningWindow_Unloaded;
+            Unloaded += RunningPage_Unloaded;
         }
 
         /// <summary>
@@ -146,7 +146,7 @@ namespace BrilaRex.UI
         /// Without this, handlers from a left page would keep firing on bus messages after
         /// navigation.
         /// </summary>
-        private void RunningWindow_Unloaded(object sender, RoutedEventArgs e)
+        private void RunningPage_Unloaded(object sender, RoutedEventArgs e)
         {
             subscribers.UnsubscribeAll();
         }
@@ -354,7 +354,7 @@ namespace BrilaRex.UI
         {
             Dispatcher.BeginInvoke(
                 DispatcherPriority.SystemIdle,
-                (Pulasable)delegate { Pulse(); });
+                (Action)delegate { Pulse(); });
         }
 
         /// <summary>

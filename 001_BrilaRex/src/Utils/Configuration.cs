@@ -51,15 +51,15 @@ namespace BrilaRex.Utils
             if (firstPart.Length != 1)
                 throw new InvalidOperationException(Translated.NotYet("First part of cell must be a single letter"));
             // Case does not matter: "c" and "C" both give 2.
-            var letterXasInteger = firstPart.ToLower()[0] - 'a';
+            var columnNumber = firstPart.ToLower()[0] - 'a';
 
             var secondPart = coordinate[1];
-            int lineYasInteger = 0;
-            if (!int.TryParse(secondPart, out lineYasInteger))
+            int rowNumber = 0;
+            if (!int.TryParse(secondPart, out rowNumber))
                 throw new InvalidOperationException(Translated.NotYet("Second part of cell must be a number"));
 
             // Excel rows start at 1, NPOI rows at 0.
-            return Tuple.Create(letterXasInteger, lineYasInteger - 1);
+            return Tuple.Create(columnNumber, rowNumber - 1);
         }
     }
 
@@ -256,9 +256,9 @@ namespace BrilaRex.Utils
             {
                 System.IO.File.Copy(DEFAULTS_FILENAME, FILENAME, false);
             }
-            catch (System.IO.IOException copy)
+            catch (System.IO.IOException e)
             {
-                LOGGER.Info("Not copying config defaults: {0}", copy.Message);
+                LOGGER.Info("Not copying config defaults: {0}", e.Message);
             }
         }
 

@@ -21,9 +21,9 @@ namespace BrilaRex.Utils
             config.AddTarget("developer-console", logconsole);
 
             // Info and above go to both the file and the console; Debug and Trace are dropped.
-            var rule1 = new LoggingRule("*", LogLevel.Info, logfile);
-            rule1.Targets.Add(logconsole);
-            config.LoggingRules.Add(rule1);
+            var rule = new LoggingRule("*", LogLevel.Info, logfile);
+            rule.Targets.Add(logconsole);
+            config.LoggingRules.Add(rule);
 
             LogManager.Configuration = config;
         }

@@ -68,11 +68,11 @@ namespace BrilaRex.Domain.Modules
         {
             try
             {
-                return CreateConfiguredUnitMeasureFor(config.ExtraMeasure().Mode().ToLower());
+                return CreateExtraMeasureFor(config.ExtraMeasure().Mode().ToLower());
             }
             catch (Exception e)
             {
-                logger.Error(Utils.Translated.NotYet("Unable to create configured unit measure: {0}", e.Message));
+                logger.Error(Utils.Translated.NotYet("Unable to create extra measure: {0}", e.Message));
                 return new NoExtraMeasure();
             }
         }
@@ -143,7 +143,7 @@ namespace BrilaRex.Domain.Modules
             }
         }
 
-        private IExtraMeasure CreateConfiguredUnitMeasureFor(string mode)
+        private IExtraMeasure CreateExtraMeasureFor(string mode)
         {
             switch (mode)
             {
@@ -168,15 +168,15 @@ namespace BrilaRex.Domain.Modules
 
         public static IGasControlDevice GasControlDeviceFactory(IServiceProvider c)
         {
-            var pr = c.GetRequiredService<Utils.Configuration>().Voegtlin();
+            var voegtlin = c.GetRequiredService<Utils.Configuration>().Voegtlin();
             // "emulated" in the port setting replaces the serial device, so no port is opened.
-            if (pr.ModbusPort() == "emulated")
+            if (voegtlin.ModbusPort() == "emulated")
             {
                 return new EmulatedGasControlDevice();
             }
             return new VoegtlinDevice(
                 c.GetRequiredService<VoegtlinDeviceModbusRtuConnection>().Master,
-                pr.SlaveAddress());
+                voegtlin.SlaveAddress());
         }
 
         public static IAuxControl AuxControlFactory(IServiceProvider c)

@@ -20,12 +20,12 @@ namespace BrilaRex.Domain.Modules
         /// </summary>
         private static ushort flowRegisterLength = 2;
 
-        private static ushort flowRegisterAddress = 1 << 14;
+        private static ushort flowRegisterAddress = 0x4000;
 
         /// <summary>
         /// Centimeters^3 per minute to Liter per hour adjustment factors.
         /// </summary>
-        private static double squareCentimetersPerLiter = 1000.0;
+        private static double cubicCentimetersPerLiter = 1000.0;
 
         private static double minutesPerHour = 60.0;
 
@@ -43,9 +43,9 @@ namespace BrilaRex.Domain.Modules
         public Option<LiterPerHour> ReadValue()
         {
             var serializedValue = master.ReadInputRegisters(flowRegisterAddress, flowRegisterLength);
-            var flowInCentimetersPerMinute = ModbusUtilities.DecodeFloat(serializedValue);
+            var flowInCubicCentimetersPerMinute = ModbusUtilities.DecodeFloat(serializedValue);
             // cm³/min divided by 1000 gives L/min, times 60 gives L/h; e.g. 500 cm³/min is 30 L/h.
-            var flowInLitersPerHour = flowInCentimetersPerMinute / squareCentimetersPerLiter * minutesPerHour;
+            var flowInLitersPerHour = flowInCubicCentimetersPerMinute / cubicCentimetersPerLiter * minutesPerHour;
             return Option.Some(new LiterPerHour(flowInLitersPerHour));
         }
 

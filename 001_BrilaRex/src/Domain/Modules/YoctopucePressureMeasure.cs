@@ -12,20 +12,20 @@ namespace BrilaRex.Domain.Modules
 
         private readonly YSensor sensor;
 
-        public YoctopucePressureMeasure(string DeviceName)
+        public YoctopucePressureMeasure(string deviceName)
         {
-            logger.Info("Starting Yoctopuce pressure measure with device name {0}", DeviceName);
+            logger.Info("Starting Yoctopuce pressure measure with device name {0}", deviceName);
             // Must succeed before FindSensor, since the hub is registered only on the first
             // acquire.
             YoctupuceCapability.Acquire();
-            sensor = YSensor.FindSensor(DeviceName);
+            sensor = YSensor.FindSensor(deviceName);
 
             // The capability acquired above is released again, so a failed start leaves the count
             // as it was.
             if (sensor == null)
             {
                 YoctupuceCapability.Release();
-                throw new HardwareException("Did not find sensor: " + DeviceName);
+                throw new HardwareException("Did not find sensor: " + deviceName);
             }
         }
 

@@ -12,18 +12,18 @@ namespace BrilaRex.Domain.Modules
 
         private readonly YSensor sensor;
 
-        public YoctupuceExtraMeasure(string DeviceName)
+        public YoctupuceExtraMeasure(string deviceName)
         {
-            logger.Info("Starting Yoctopuce pressure measure with device name {0}", DeviceName);
+            logger.Info("Starting Yoctopuce pressure measure with device name {0}", deviceName);
             YoctupuceCapability.Acquire();
-            sensor = YSensor.FindSensor(DeviceName);
+            sensor = YSensor.FindSensor(deviceName);
 
             // The capability acquired above is released again, so a failed start leaves the count
             // as it was.
             if (sensor == null)
             {
                 YoctupuceCapability.Release();
-                throw new HardwareException("Did not find sensor: " + DeviceName);
+                throw new HardwareException("Did not find sensor: " + deviceName);
             }
         }
 
