@@ -150,7 +150,7 @@ namespace BrilaRex.Domain.Modules
                 case "emulated":
                     return new EmulatedExtraMeasure();
                 case "real":
-                    return new YoctupuceExtraMeasure(config.ExtraMeasure().DeviceName());
+                    return new YoctopuceExtraMeasure(config.ExtraMeasure().DeviceName());
                 case "none":
                     return new NoExtraMeasure();
                 default:

@@ -17,14 +17,14 @@ namespace BrilaRex.Domain.Modules
             logger.Info("Starting Yoctopuce pressure measure with device name {0}", deviceName);
             // Must succeed before FindSensor, since the hub is registered only on the first
             // acquire.
-            YoctupuceCapability.Acquire();
+            YoctopuceCapability.Acquire();
             sensor = YSensor.FindSensor(deviceName);
 
             // The capability acquired above is released again, so a failed start leaves the count
             // as it was.
             if (sensor == null)
             {
-                YoctupuceCapability.Release();
+                YoctopuceCapability.Release();
                 throw new HardwareException("Did not find sensor: " + deviceName);
             }
         }
@@ -34,7 +34,7 @@ namespace BrilaRex.Domain.Modules
             logger.Info("Stopping Yoctopuce pressure measure.");
             // Dispose must be called exactly once per instance to keep the shared reference count
             // balanced.
-            YoctupuceCapability.Release();
+            YoctopuceCapability.Release();
         }
 
         public Option<Pressure> ReadValue()

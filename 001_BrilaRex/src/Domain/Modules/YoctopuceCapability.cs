@@ -5,7 +5,7 @@ namespace BrilaRex.Domain.Modules
     /// <summary>
     /// Sensing capability class that initializes the ressources for the pressure sensor.
     /// </summary>
-    internal class YoctupuceCapability
+    internal class YoctopuceCapability
     {
         /// <summary>
         /// Static and unsynchronized; shared by all Yoctopuce measures in the process.
@@ -21,7 +21,7 @@ namespace BrilaRex.Domain.Modules
                 Start();
 
             ++referenceCount;
-            logger.Info("Incremented Yoctupuce users to {0}", referenceCount);
+            logger.Info("Incremented Yoctopuce users to {0}", referenceCount);
         }
 
         public static void Release()
