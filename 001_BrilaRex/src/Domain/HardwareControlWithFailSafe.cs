@@ -126,7 +126,7 @@ namespace BrilaRex.Domain {
         {
             try
             {
-                return Optional.OptionExtensions.SomeNotNull(extraMeasure).FlatMap(device => device.ReadValue());
+                return extraMeasure.SomeNotNull().FlatMap(device => device.ReadValue());
 
             }
             catch (Exception ex)
@@ -146,7 +146,7 @@ namespace BrilaRex.Domain {
         {
             try
             {
-                return Optional.OptionExtensions.SomeNotNull(balance).FlatMap(device => device.ReadValue());
+                return balance.SomeNotNull().FlatMap(device => device.ReadValue());
             }
             catch (Exception ex)
             {
@@ -161,7 +161,7 @@ namespace BrilaRex.Domain {
         {
             try
             {
-                return Optional.OptionExtensions.SomeNotNull(pressureMeasure).FlatMap(device => device.ReadValue());
+                return pressureMeasure.SomeNotNull().FlatMap(device => device.ReadValue());
             }
             catch (Exception ex)
             {
@@ -176,7 +176,7 @@ namespace BrilaRex.Domain {
         {
             try
             {
-                return Optional.OptionExtensions.SomeNotNull(gasFlowMeasure).FlatMap(device => device.ReadValue());
+                return gasFlowMeasure.SomeNotNull().FlatMap(device => device.ReadValue());
             }
             catch (Exception ex)
             {

@@ -50,8 +50,7 @@ namespace BrilaRex.Export
         /// </summary>
         public void SetDateStyleOn(ICell cell)
         {
-            ICellStyle style = null;
-            style = workbook.CreateCellStyle();
+            var style = workbook.CreateCellStyle();
             if (cell.CellStyle != null)
                 style.CloneStyleFrom(cell.CellStyle);
             cell.CellStyle = style;
@@ -75,12 +74,10 @@ namespace BrilaRex.Export
             var row = sheet.GetRow(where.Item2);
             if (row == null)
                 row = sheet.CreateRow(where.Item2);
-            var rowStyle = row.RowStyle;
 
             var cell = row.GetCell(where.Item1);
             if (cell == null)
                 cell = row.CreateCell(where.Item1);
-            var cellStyle = cell.CellStyle;
 
             return cell;
         }

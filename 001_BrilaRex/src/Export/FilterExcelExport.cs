@@ -7,10 +7,10 @@ namespace BrilaRex.Export
     /// Export for the filter report, using the "Excel.Filter" config section and the current test
     /// number.
     /// </summary>
-    class FilterExcelExport : Export.BasicExcelExport
+    class FilterExcelExport : BasicExcelExport
     {
         public FilterExcelExport(DataModel dataModel) : base(dataModel,
-                new Export.ConfiguredExporter(dataModel.Config.Filter(), dataModel.TestNumber))
+                new ConfiguredExporter(dataModel.Config.Filter(), dataModel.TestNumber))
         {
         }
 
@@ -20,7 +20,7 @@ namespace BrilaRex.Export
         public override string Run()
         {
             WriteCommon();
-            return this.exporter.Write(new Utils.TranslationKey("FILTER_REPORT_FILENAME"));
+            return this.exporter.Write(new TranslationKey("FILTER_REPORT_FILENAME"));
         }
     }
 }

@@ -203,7 +203,6 @@ namespace BrilaRex.UI
             P_2 = settings.PID2.P;
             I_2 = settings.PID2.I;
             D_2 = settings.PID2.D;
-            BypassValveOpening = bypassValveOpening;
         }
 
         /// <summary>
@@ -246,9 +245,8 @@ namespace BrilaRex.UI
                 var subscriptions = new SubscriberList(eventBus);
                 var averager = new Domain.TimingAverager();
 
-                // The initializer runs after the constructor, so these store values replace
-                // whatever the constructor put in the bypass field. The store keeps the activation
-                // pressure as a Pressure, and the dialog edits only its raw number.
+                // The valve values come from the store. The store keeps the activation pressure as a
+                // Pressure, and the dialog edits only its raw number.
                 var model = new HardwareSettingsViewModel(gasControl.Settings)
                 {
                     BypassValveOpening = store.BypassValveOpening,
@@ -264,8 +262,7 @@ namespace BrilaRex.UI
                     // Each measurement is folded into the running average, so the labels show
                     // averaged timings, not the latest.
                     averager.Push(update);
-                    Domain.TimeMeasurement avg = averager.GetAverage();
-                    model.Latency = avg;
+                    model.Latency = averager.GetAverage();
                 });
 
                 HardwareSettingsDialog dialog = new HardwareSettingsDialog(model);

@@ -103,7 +103,6 @@ namespace BrilaRex.UI
             // The step list is built from the form as it stands when the page loads, so edits made
             // after the start do not reach this run.
             var steps = TestStepList.Build(new TestSpecificationAdaptor(dataModel.Form));
-            _ = dataModel.Store;
 
             var processConfiguration = new TestProcessConfiguration
             {
@@ -246,14 +245,12 @@ namespace BrilaRex.UI
                 return;
             }
 
-            var grid = processStatus;
-
             // Columns and children are rebuilt on every step change, one auto-width column per
             // step.
-            grid.ColumnDefinitions.Clear();
+            processStatus.ColumnDefinitions.Clear();
             foreach (var _ in all)
             {
-                grid.ColumnDefinitions.Add(
+                processStatus.ColumnDefinitions.Add(
                     new ColumnDefinition
                     {
                         Width = new GridLength(1, GridUnitType.Auto)
@@ -261,7 +258,7 @@ namespace BrilaRex.UI
                 );
             }
 
-            grid.Children.Clear();
+            processStatus.Children.Clear();
 
             var index = 0;
 
@@ -294,8 +291,8 @@ namespace BrilaRex.UI
                 textBlock.SetValue(Grid.RowProperty, 0);
                 textBlock.SetValue(Grid.ColumnProperty, index);
 
-                grid.Children.Add(block);
-                grid.Children.Add(textBlock);
+                processStatus.Children.Add(block);
+                processStatus.Children.Add(textBlock);
 
                 index++;
             }

@@ -265,16 +265,15 @@ namespace BrilaRex.Utils
         public static Configuration Load()
         {
             var iniParser = new IniDataParser();
-            var configFile = FILENAME;
             try
             {
                 // A missing section or key is not checked here and only fails when it is read.
-                return new Configuration(iniParser.Parse(System.IO.File.ReadAllText(configFile)));
+                return new Configuration(iniParser.Parse(System.IO.File.ReadAllText(FILENAME)));
             }
             catch (System.IO.FileNotFoundException e)
             {
                 LOGGER.Error("Did not find config file: {0}", e.Message);
-                throw new Exception(Translated.FromKey("CONFIGURATION_NOT_FOUND", configFile));
+                throw new Exception(Translated.FromKey("CONFIGURATION_NOT_FOUND", FILENAME));
             }
         }
 

@@ -22,7 +22,7 @@ namespace BrilaRex.Domain.Modules
             this.config = config;
         }
 
-        public global::BrilaRex.Domain.Modules.Balance.IBalance CreateBalance()
+        public Balance.IBalance CreateBalance()
         {
             try
             {
@@ -102,22 +102,22 @@ namespace BrilaRex.Domain.Modules
             switch (mode)
             {
                 case "emulated":
-                    return new BrilaRex.Domain.Modules.Balance.EmulatedBalance();
+                    return new Balance.EmulatedBalance();
                 case "real":
                     // Serial balances are wrapped so failed connections are retried on later reads
                     // instead of failing creation.
-                    return new BrilaRex.Domain.Modules.Balance.ReconnectingBalance(config.Balance(),
-                        x => new BrilaRex.Domain.Modules.Balance.SerialMettlerToledoBalance(x));
+                    return new Balance.ReconnectingBalance(config.Balance(),
+                        x => new Balance.SerialMettlerToledoBalance(x));
                 case "sartorius":
-                    return new BrilaRex.Domain.Modules.Balance.ReconnectingBalance(config.Balance(),
-                        x => new BrilaRex.Domain.Modules.Balance.SartoriusBalance(x));
+                    return new Balance.ReconnectingBalance(config.Balance(),
+                        x => new Balance.SartoriusBalance(x));
                 case "flaky":
                     // Wrapped like the real balance so the reconnect logic can be exercised with
                     // random failures.
-                    return new BrilaRex.Domain.Modules.Balance.ReconnectingBalance(config.Balance(),
-                        x => new BrilaRex.Domain.Modules.Balance.FlakyBalance());
+                    return new Balance.ReconnectingBalance(config.Balance(),
+                        x => new Balance.FlakyBalance());
                 case "none":
-                    return new BrilaRex.Domain.Modules.Balance.NoBalance();
+                    return new Balance.NoBalance();
                 default:
                     throw new HardwareException(
                         $"{mode} is not a valid mode for the balance. Check the configuration file.");

@@ -97,12 +97,12 @@ namespace BrilaRex.Domain.Modules
         private float ReadFloat(ushort startingAddress)
         {
             // A float occupies two registers, high word first as decoded by ModbusUtilities.
-            return ModbusUtilities.DecodeFloat(master.ReadHoldingRegisters(slaveAddress, startingAddress, 2));
+            return ModbusUtilities.DecodeFloat(master.ReadHoldingRegisters(slaveAddress, startingAddress, WORDS_FOR_FLOAT));
         }
 
         private uint ReadDWord(ushort startingAddress)
         {
-            return ModbusUtilities.DecodeDWord(master.ReadHoldingRegisters(slaveAddress, startingAddress, 2));
+            return ModbusUtilities.DecodeDWord(master.ReadHoldingRegisters(slaveAddress, startingAddress, WORDS_FOR_UINT));
         }
 
         public ushort ReadLUTIndex()
@@ -117,7 +117,7 @@ namespace BrilaRex.Domain.Modules
 
         public float ReadTotalisator()
         {
-            return ModbusUtilities.DecodeFloat(master.ReadHoldingRegisters(slaveAddress, TOTALISATOR_REGISTER, 2));
+            return ModbusUtilities.DecodeFloat(master.ReadHoldingRegisters(slaveAddress, TOTALISATOR_REGISTER, WORDS_FOR_FLOAT));
         }
 
         private ushort ReadWord(ushort address)

@@ -38,7 +38,7 @@ namespace BrilaRex.Domain.Modules
             }
             catch (Exception e)
             {
-                logger.Error(e, $"Unable to read voegtlin flow integral");
+                logger.Error(e, "Unable to read voegtlin flow integral");
             }
 
             return null;
@@ -52,7 +52,7 @@ namespace BrilaRex.Domain.Modules
             }
             catch (Exception e)
             {
-                logger.Error(e, $"Unable to read voegtling flow value");
+                logger.Error(e, "Unable to read voegtlin flow value");
                 return Option.None<LiterPerHour>();
             }
         }
@@ -68,7 +68,7 @@ namespace BrilaRex.Domain.Modules
             }
             catch (Exception e)
             {
-                logger.Error(e, $"Unable to reset voegtlin flow integral");
+                logger.Error(e, "Unable to reset voegtlin flow integral");
             }
         }
     }
