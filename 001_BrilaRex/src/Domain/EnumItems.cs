@@ -24,8 +24,8 @@ namespace BrilaRex.Domain
     {
       // Returns an empty string when the value was never added; with duplicates the first entry
       // wins.
-      var cd = list.Where(x => x.Id.Equals(value)).FirstOrNone();
-      return cd.Map(x => x.Value).ValueOr("");
+      var entry = list.Where(x => x.Id.Equals(value)).FirstOrNone();
+      return entry.Map(x => x.Value).ValueOr("");
     }
 
 

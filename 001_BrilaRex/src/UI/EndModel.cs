@@ -54,8 +54,7 @@ namespace BrilaRex.UI
         private string WithTimings(Func<TestTimings, Option<TimeSpan>> mapper) =>
             TimingOr(timings =>
             {
-                var t = mapper(timings);
-                return t.Map(s => Format.MeasuredSeconds(s));
+                return mapper(timings).Map(s => Format.MeasuredSeconds(s));
             });
 
         /// <summary>

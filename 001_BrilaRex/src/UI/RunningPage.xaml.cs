@@ -278,7 +278,7 @@ namespace BrilaRex.UI
                 }
                 block.SetValue(Grid.RowProperty, 0);
                 block.SetValue(Grid.ColumnProperty, index);
-                block.Margin = new System.Windows.Thickness(2);
+                block.Margin = new Thickness(2);
 
                 // The text shares the block's cell and is added after it, so it draws on top.
                 var textBlock = new TextBlock
@@ -302,7 +302,7 @@ namespace BrilaRex.UI
         {
             this.TimeDisplay.Text = formattedTime;
             this.TimeDisplay.Background =
-                warn ? System.Windows.Media.Brushes.Red : System.Windows.Media.Brushes.White;
+                warn ? Brushes.Red : Brushes.White;
         }
 
         /// <summary>

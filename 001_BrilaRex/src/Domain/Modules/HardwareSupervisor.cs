@@ -100,7 +100,7 @@ namespace BrilaRex.Domain.Modules
             });
         }
 
-        public System.DateTime Timestamp = System.DateTime.MinValue;
+        public DateTime Timestamp = DateTime.MinValue;
 
         public HardwareSupervisorConfig Config { get; set; }
 
@@ -222,7 +222,7 @@ namespace BrilaRex.Domain.Modules
         {
             var timer = Stopwatch.StartNew();
             Measurement = await HardwareControl.ReadAll(token);
-            Timestamp = System.DateTime.Now;
+            Timestamp = DateTime.Now;
             timer.Stop();
             var time = timer.Elapsed;
 

@@ -121,9 +121,9 @@ namespace BrilaRex.Domain.Modules
 
         public void SetBypassValve(double openness)
         {
-            var v = BypassValueFor(openness);
-            LOGGER.Info("Setting bypass to {0}% ({1})", Math.Round(openness * 100.0), v);
-            SetAM(1, v);
+            var value = BypassValueFor(openness);
+            LOGGER.Info("Setting bypass to {0}% ({1})", Math.Round(openness * 100.0), value);
+            SetAM(1, value);
         }
 
         public void SetOverpressureValve(bool open)

@@ -36,12 +36,12 @@ namespace BrilaRex.Domain.Modules
         /// </summary>
         public static ushort[] EncodeFloat(float value)
         {
-            var tmp = BitConverter.GetBytes(value);
+            var bytes = BitConverter.GetBytes(value);
             var pacsystemsFormat = new ushort[2];
             // The inverse of ToBytes: the high two bytes of the float go to word 0, the low two to
             // word 1.
-            Buffer.BlockCopy(tmp, 0, pacsystemsFormat, 2, 2);
-            Buffer.BlockCopy(tmp, 2, pacsystemsFormat, 0, 2);
+            Buffer.BlockCopy(bytes, 0, pacsystemsFormat, 2, 2);
+            Buffer.BlockCopy(bytes, 2, pacsystemsFormat, 0, 2);
             return pacsystemsFormat;
         }
     }
